@@ -81,7 +81,7 @@ namespace ScaleUpConverter
 
         /// <summary>
         /// Writes the entered values, text as it stands, and the gradient steps into the report
-        /// and saves it as fileName. An empty gradient cell counts as 0.
+        /// and saves it as fileName.
         /// </summary>
         public void SaveReport(string fileName)
         {
@@ -92,10 +92,10 @@ namespace ScaleUpConverter
                 {
                     Steps.Add(new GradientLine
                     {
-                        HPLCTime = Row.Cells[0].Value as double? ?? 0,
-                        UHPLCTime = Row.Cells[1].Value as double? ?? 0,
-                        GradientA = Row.Cells[2].Value as double? ?? 0,
-                        GradientB = Row.Cells[3].Value as double? ?? 0
+                        HPLCTime = CellValue(Row, 0),
+                        UHPLCTime = CellValue(Row, 1),
+                        GradientA = CellValue(Row, 2),
+                        GradientB = CellValue(Row, 3)
                     });
                 }
             }
@@ -109,6 +109,17 @@ namespace ScaleUpConverter
                 Editor.InsertGradientRows(Steps);
                 Editor.SaveReportAs(fileName);
             }
+        }
+
+        /// <summary>
+        /// A gradient cell as a number in the current culture, 0 where it is empty or no number.
+        /// Mono keeps what the user typed as text, whatever the column's ValueType.
+        /// </summary>
+        private static double CellValue(DataGridViewRow Row, int Index)
+        {
+            double Value;
+            double.TryParse(Convert.ToString(Row.Cells[Index].Value), out Value);
+            return Value;
         }
     }
 }

@@ -27,8 +27,8 @@ namespace ScaleUpConverter.Tests
                     }
                 }
                 DataGridView Gradient = Form.Controls.OfType<DataGridView>().Single();
-                Gradient.Rows.Add(3.5, 2.25, 95.0, 5.0);
-                Gradient.Rows.Add(10.0, 4.0, 5.0, 95.0);
+                Gradient.Rows.Add("3.5", "2.25", "95", "5");
+                Gradient.Rows.Add("10", "4", "5", "95");
                 Form.SaveReport(FileName);
             }
             string Report = File.ReadAllText(FileName);

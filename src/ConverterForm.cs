@@ -62,7 +62,7 @@ namespace ScaleUpConverter
             _Gradient.SetBounds(10, 425, 540, 180);
             foreach (string Header in new string[] { "HPLC time (min)", "UHPLC time (min)", "%A", "%B" })
             {
-                _Gradient.Columns[_Gradient.Columns.Add(Header, Header)].ValueType = typeof(double);
+                _Gradient.Columns.Add(Header, Header);
             }
             Controls.Add(_Gradient);
             Button Save = new Button { Text = "Save report...", Location = new Point(10, 615), AutoSize = true };
@@ -112,8 +112,8 @@ namespace ScaleUpConverter
         }
 
         /// <summary>
-        /// A gradient cell as a number in the current culture, 0 where it is empty or no number.
-        /// Mono keeps what the user typed as text, whatever the column's ValueType.
+        /// A gradient cell, which holds what the user typed as text, as a number in the current
+        /// culture; 0 where it is empty or no number.
         /// </summary>
         private static double CellValue(DataGridViewRow Row, int Index)
         {

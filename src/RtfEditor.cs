@@ -119,7 +119,7 @@ namespace ScaleUpConverter
             strTemplateBuffer = strTemplateBuffer.Replace(searchStr, repValue.ToString());
             return strTemplateBuffer.Length;
         }
-        public void InsertGradientRows(GradientTable TTLines)
+        public void InsertGradientRows(GradientTable GradientLines)
         {
             // Only the text between the end of the start marker and the character just before the
             // end marker is removed. Both markers, and that one character, stay in place.
@@ -137,12 +137,12 @@ namespace ScaleUpConverter
             strOddRow = GetResourceString("OddRow");
             strEvenRow = GetResourceString("EvenRow");
             string strInsertingTable = "";
-            for (int i = 0; i < TTLines.Count; i++)
+            for (int i = 0; i < GradientLines.Count; i++)
             {
-                double HPLCTime = TTLines[i].HPLCTime;
-                double UHPLCTime = TTLines[i].UHPLCTime;
-                double GradA = TTLines[i].GradientA;
-                double GradB = TTLines[i].GradientB;
+                double HPLCTime = GradientLines[i].HPLCTime;
+                double UHPLCTime = GradientLines[i].UHPLCTime;
+                double GradA = GradientLines[i].GradientA;
+                double GradB = GradientLines[i].GradientB;
                 string strResultRow = "";
                 // Rows alternate, starting with the even style for i = 0. The number shown in each
                 // row starts at 1.

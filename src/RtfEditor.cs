@@ -194,7 +194,7 @@ namespace ScaleUpConverter
         {
             // Resources are looked up by the ConverterForm type, so the row names must exist in
             // that form's resource file.
-            ComponentResourceManager ResManager = new ComponentResourceManager(typeof(ScaleUpConverter.ConverterForm));
+            ComponentResourceManager ResManager = new ComponentResourceManager(typeof(ConverterForm));
             if (ResManager != null)
             {
                 return ResManager.GetString(resourceName);
